@@ -209,7 +209,7 @@ namespace CALRONOR.Mob.Internal.Ads
 				{
 					if (Application.internetReachability == NetworkReachability.NotReachable)
 					{
-						Debug.Log("Network is not available, waiting 3 seconds before loading again...");
+						Debug.Log("Network is not available, waiting 5 seconds before loading again...");
 						if (_retryNoNetworkWait == null)
 						{
 							_retryNoNetworkWait = new WaitForSeconds(5);
