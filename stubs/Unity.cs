@@ -89,7 +89,10 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : MonoBehaviour, new()
 		{
 			var component = new T();
-			Player.behaviours.Add(component);
+			// Unity calls a component's Update, public or not, each frame: it is found once, here.
+			var update = typeof(T).GetMethod("Update",
+				BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+			if (update != null) Player.updates.Add((Action)update.CreateDelegate(typeof(Action), component));
 			return component;
 		}
 	}
@@ -191,7 +194,7 @@ namespace UnityEngine
 			public float resumeAt;
 		}
 
-		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+		internal static readonly List<Action> updates = new List<Action>();
 		private static readonly List<Routine> _routines = new List<Routine>();
 		private static float _time;
 		private static bool _started;
@@ -220,11 +223,9 @@ namespace UnityEngine
 			var routines = _routines.ToArray();
 			_time += deltaTime;
 
-			foreach (var behaviour in behaviours.ToArray())
+			foreach (var update in updates.ToArray())
 			{
-				var update = behaviour.GetType().GetMethod("Update",
-					BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-				if (update != null) update.Invoke(behaviour, null);
+				update();
 			}
 
 			foreach (var routine in routines)
