@@ -231,6 +231,13 @@ public class AdTests : IDisposable
 		callbacks.Invoke("OnPluginInterstitialExpired", new object[] { "interstitial-expiring" });
 		callbacks.Invoke("OnPluginFullscreenVideoExpired", new object[] { "fullscreen-expiring" });
 		FramesUntil(() => loads == 6);
+
+		// Without autoLoad an expired ad is no longer ready.
+		HFAds.autoLoad = false;
+		callbacks.Invoke("OnPluginRewardedVideoExpired", new object[] { "rewarded-expiring" });
+		callbacks.Invoke("OnPluginInterstitialExpired", new object[] { "interstitial-expiring" });
+		callbacks.Invoke("OnPluginFullscreenVideoExpired", new object[] { "fullscreen-expiring" });
+		FramesUntil(() => !rewarded.IsLoaded() && !interstitial.IsLoaded() && !fullscreen.IsLoaded());
 		rewarded.Destroy();
 		interstitial.Destroy();
 		fullscreen.Destroy();
@@ -248,6 +255,20 @@ public class AdTests : IDisposable
 		Player.Update(0);
 		ad.Destroy();
 		Assert.True(clicked);
+	}
+
+	[Fact]
+	public void DestroyBeforeTheRetryDropsIt()
+	{
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		var ad = new RewardedVideoAd(_ads, "");
+		var failures = 0;
+		ad.OnAdFailed = () => failures++;
+		FramesUntil(() => failures == 1);
+
+		ad.Destroy();
+		Player.Update(1);
+		Settle();
 	}
 
 	[Fact]

@@ -102,6 +102,8 @@ namespace CALRONOR.Mob.Internal.Ads
 
 		private void LoadAd()
 		{
+			if (_nativeAds == null) return;
+
 			Debug.Log(_loadingLog);
 
 			_loaded = false;
@@ -181,8 +183,7 @@ namespace CALRONOR.Mob.Internal.Ads
 		}
 
 		/// <summary>
-		/// After expiry the ad stays marked as loaded unless autoLoad starts a new load, which
-		/// clears the flag.
+		/// After expiry the ad is no longer marked as loaded; with autoLoad a new load starts.
 		/// </summary>
 		private void OnFullscreenVideoExpired(string adId)
 		{
@@ -190,6 +191,7 @@ namespace CALRONOR.Mob.Internal.Ads
 			{
 				Debug.Log(_expireLog);
 
+				_loaded = false;
 				if (HFAds.autoLoad)
 				{
 					LoadAd();

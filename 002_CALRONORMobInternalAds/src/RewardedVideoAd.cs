@@ -97,6 +97,8 @@ namespace CALRONOR.Mob.Internal.Ads
 
 		private void LoadAd()
 		{
+			if (_nativeAds == null) return;
+
 			Debug.Log(_loadingLog);
 			
 			_loaded = false;
@@ -191,6 +193,7 @@ namespace CALRONOR.Mob.Internal.Ads
 			{
 				Debug.Log(_expireLog);
 				
+				_loaded = false;
 				if (HFAds.autoLoad)
 				{
 					LoadAd();
