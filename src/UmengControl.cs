@@ -16,8 +16,8 @@ public static class UmengControl
     {
         Umeng.Analytics.Event(name);
     }
-    public static void Event(string name, string even)
+    public static void Event(string name, string label)
     {
-        Umeng.Analytics.Event(name, even);
+        Umeng.Analytics.Event(name, label);
     }
 }
