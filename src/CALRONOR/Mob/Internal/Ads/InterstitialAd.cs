@@ -55,8 +55,6 @@ namespace CALRONOR.Mob.Internal.Ads
 			// This delegate is stored once and passed to InvokeAfter on every show.
 			_timeoutCheckAction = ShowTimeoutCheck;
 
-			_timeoutWait = new WaitForSeconds(5.0f);
-
 			CacheLogs();
 			RegisterEvents();
 
